@@ -175,7 +175,9 @@ namespace UnityEngine
 			foreach (var b in Engine.Bodies())
 			{
 				var v = b.transform.position - ray.origin;
-				float t = Vector3.Dot(v, ray.direction), d = Vector3.Dot(v, v) - t * t;
+				float t = Vector3.Dot(v, ray.direction);
+				var off = v - ray.direction * t;
+				float d = Vector3.Dot(off, off);
 				if (t >= 0 && d <= best)
 				{
 					best = d;
