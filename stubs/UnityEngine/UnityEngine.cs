@@ -76,7 +76,7 @@ namespace UnityEngine
 		}
 		public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 		public Component GetComponent(string type) => components.Find(c => c.GetType().Name == type);
-		public MonoBehaviour[] behaviours => components.OfType<MonoBehaviour>().ToArray();
+		internal MonoBehaviour[] behaviours => components.OfType<MonoBehaviour>().ToArray();
 
 		public void SendMessage(string methodName, object value = null)
 		{
