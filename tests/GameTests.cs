@@ -34,7 +34,7 @@ public class GameTests
 		Open("Game");
 	}
 
-	static string Shown => string.Join(" | ", Engine.screen);
+	static string Shown => Program.Show();
 	static string Scene => Application.loadedLevelName;
 	static string Bodies => string.Join(" ", Engine.Bodies().Select(b => b.name).OrderBy(n => n));
 	static Transform MainCamera => Camera.main.transform;
