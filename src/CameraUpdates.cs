@@ -311,11 +311,11 @@ void Update ()
 		GameObject curObj=activeObjs[i];
 		if(curObj.activeSelf)
 		{
-			// An object below -14 or above 100 counts as a miss and is recycled.
+			// An object below -14 or above 100 is recycled; it counts as a miss only while the timer runs.
 			if(curObj.transform.position.y<-14 || curObj.transform.position.y>100)
 			{
 				curObj.SetActive(false);
-				if(missesLeft!=-1000)
+				if(missesLeft!=-1000 && timeleft!=0.00123f)
 				{
 					missesLeft--;
 					Light mylight=(Light)GameObject.Find("PointLight").GetComponent("Light");

@@ -31,7 +31,7 @@ public class SelectStageScript : MonoBehaviour {
 		PlayerPrefs.SetInt("GeometryCoins",200000);
 
 		string[] stage = {"Kitchen","Road","Furniture","Geometry"};
-		PlayerPrefs.SetInt("0",1);
+		PlayerPrefs.SetInt("Kitchen",1);
 		// Row i sits at 44% + 12% per step of screen height, giving 44%, 56%, 68% and 80% for the
 		// four stages.
 		for (int i = 0; i < 4; i++) {

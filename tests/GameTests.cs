@@ -211,7 +211,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void TenMissesFailTheLevelAndSetLevelBackToOne()
+	public void TenMissesFailTheLevelAndSetLevelBackToOneWhileTheTimerRuns()
 	{
 		// Sideways gravity on level 31 slides the objects off the floor.
 		OpenGame(31);
@@ -223,6 +223,17 @@ public class GameTests
 		Assert.Equal(1, PlayerPrefs.GetInt("Level"));
 		Program.Do("wait 2.5");
 		Assert.Contains("Level 1", Shown);
+		// Once the timer has run out, objects that drop out are no misses: with four hearts lost
+		// before it and six objects out after it, the won level stays won.
+		OpenGame(1);
+		Program.Do("wait 7");
+		foreach (var body in Engine.Bodies().Take(4).ToList()) body.transform.position = new Vector3(0, -20, 0);
+		Program.Do("wait 23.1");
+		Assert.Contains("Misses: ♥♥♥♥♥♥ | Well done!", Shown);
+		foreach (var body in Engine.Bodies().ToList()) body.transform.position = new Vector3(0, -20, 0);
+		Program.Do("wait 1");
+		Assert.Contains("Well done!", Shown);
+		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
 	}
 
 	[Fact]
