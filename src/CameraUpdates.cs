@@ -255,10 +255,8 @@ void Update ()
 	// inactive.
 	if(lastactivationtime>1.45f)
 	{
-		bool found=false;
+		bool noFreePair=true;
 		GameObject obj1=null,obj2=null;
-		// found is inverted here: false means a free pair was picked and should spawn.
-		found=true;
 		// framescounter advances only while the timer runs, so pair choice cycles through the
 		// three pairs frame by frame.
 		switch(framescounter%3)
@@ -269,7 +267,7 @@ void Update ()
 				obj1=activeObjs[0];
 				obj2=activeObjs[3];
 
-				found=false;
+				noFreePair=false;
 			}
 			break;
 		case 1:
@@ -277,7 +275,7 @@ void Update ()
 			{
 				obj1=activeObjs[1];
 				obj2=activeObjs[4];
-				found=false;
+				noFreePair=false;
 			}
 			break;
 		case 2:
@@ -285,12 +283,12 @@ void Update ()
 			{
 				obj1=activeObjs[2];
 				obj2=activeObjs[5];
-				found=false;
+				noFreePair=false;
 			}
 			break;
 	}
 
-	if(!found)
+	if(!noFreePair)
 	{
 		obj1.transform.position=new Vector3(-0f+(Random.value-0.5f)*0.5f,5+Random.value*0f,0+(Random.value-0.5f)*0.5f);
 		// The second member starts 3 units above the first so they arrive one after the other.
@@ -344,7 +342,6 @@ void Update ()
 		timecntr=0;
 		timeleft=0.00123f;
 		PlayerPrefs.SetInt("Level",PlayerPrefs.GetInt("Level")+1);
-		timeleft=0.00123f;
 
 	}
 	if(missesLeft==0)
