@@ -37,7 +37,7 @@ public class SelectStageScript : MonoBehaviour {
 		for (int i = 0; i < 4; i++) {
 			// A stage counts as unlocked only when its saved flag is exactly 1; a missing key
 			// reads as 0.
-			if (PlayerPrefs.GetInt(stage[i]+"",0) == 1) {
+			if (PlayerPrefs.GetInt(stage[i],0) == 1) {
 				if (GUI.Button (new Rect (Screen.width * 0.15f, Screen.height * (i * 0.12f+0.44f), Screen.width*0.7f, Screen.height*0.1f), stage [i] + " - Unlocked", StageButtons)) {
 					PlayerPrefs.SetInt ("Level", 1);
 					PlayerPrefs.SetString ("CurWorld", stage [i]);
